@@ -87,6 +87,7 @@ public class AdsController : MonoBehaviour
         // Appended after the callback, so game time is restored after the caller's reward logic
         // runs.
         onVideoWatched += OffSoundsMute;
+        Appodeal.show(Appodeal.REWARDED_VIDEO);
     }
 
     /// <summary>
@@ -97,6 +98,7 @@ public class AdsController : MonoBehaviour
     {
         onInterstitialWatched = Callback;
         onInterstitialWatched += OffSoundsMute;
+        Appodeal.show(Appodeal.INTERSTITIAL);
     }
 
     /// <summary>

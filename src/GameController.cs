@@ -1,8 +1,6 @@
 #region Using Block
-using JalsaZo.Audio;
 using JalsaZo.Numbers;
 using JalsaZo.Saves.Variables;
-using JalsaZo.Vibro;
 using GameAnalyticsSDK;
 using System;
 using UnityEngine;

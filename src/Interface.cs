@@ -1,4 +1,3 @@
-using JalsaZo.Analytics;
 using JalsaZo.Device;
 using JalsaZo.Interface;
 using JalsaZo.Modules.Settings;
@@ -6,7 +5,7 @@ using JalsaZo.Numbers;
 using JalsaZo.Saves.Variables;
 using JalsaZo.Time;
 using EZCameraShake;
-using Storage.Enums;
+using static Storage.Enums;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;

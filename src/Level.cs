@@ -1,7 +1,7 @@
 using JalsaZo.Numbers;
 using JalsaZo.RateUs;
 using JalsaZo.Saves.Variables;
-using Storage.Enums;
+using static Storage.Enums;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

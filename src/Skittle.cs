@@ -2,8 +2,8 @@ using JalsaZo.Interface;
 using JalsaZo.Numbers;
 using JalsaZo.Physics;
 using JalsaZo.Transform;
-using Storage.Enums;
-using Storage.Structs;
+using static Storage.Enums;
+using static Storage.Structs;
 using System.Collections;
 using UnityEngine;
 
@@ -617,7 +617,7 @@ public class Skittle : MonoBehaviour
 
             // The payout is the base reward multiplied by the upgrade factor, for example 5 × 3 =
             // 15 coins.
-            long Result = myLevel.SkittleReward * myLevel.GetUpgradeParam(UpgradeType.Reward);
+            long Result = (long)(myLevel.SkittleReward * myLevel.GetUpgradeParam(UpgradeType.Reward));
 
             Interface.Instance.AddCoins(Result);
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Storage.Structs;
+using static Storage.Structs;
 
 public class SkittleSet : MonoBehaviour
 {

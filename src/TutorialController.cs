@@ -61,7 +61,7 @@ public class TutorialController : MonoBehaviour
     /// <param name="Point">Точка появления</param>
     /// <param name="Offset">Смещение точки появления</param>
     /// <param name="MonologID">ID монолога</param>
-    public void ShowTutorial(Transform Point, Vector3 Offset, int MonologID, TutorialHandType Type, bool ScreenPoint)
+    public void ShowTutorial(Transform Point, Vector3 Offset, int MonologID, TutorialHandType Type, bool ScreenPoint = false)
     {
         string Key = $"Tutorial_{MonologID}_Views";
         int TutorialViewCount = PlayerPrefs.GetInt(Key, 0);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Impl;
 #if UNITY_IOS
 using UnityEngine.iOS;
 #endif
