@@ -71,6 +71,7 @@ public partial class Host
     {
         var target = FindAll(name).FirstOrDefault(o => o.activeInHierarchy && (o.GetComponent<Button>() != null || o.GetComponent<Collider2D>() != null));
         if (target == null) Console.WriteLine($"> {name} is not on screen");
+        else if (modal && modal.activeInHierarchy && !PathOf(target).StartsWith(PathOf(modal))) Console.WriteLine($"> {name} is covered by {PathOf(modal)}");
         else if (target.GetComponent<Button>() is Button button)
         {
             if (button.interactable) button.onClick.Invoke();

@@ -14,6 +14,8 @@ public partial class Host
 {
     static readonly int[] laneRewards = { 1, 4, 15, 60, 250, 1000, 4000, 15000, 60000, 250000 };
     static readonly Sprite blank = new Sprite("blank");
+    // The fullscreen monolog covers the screen: taps reach only what is on it.
+    static GameObject modal;
 
     #region Scenes
     static void BuildLoading() => Make("loading").AddComponent<loading>();
@@ -119,7 +121,7 @@ public partial class Host
         tutorial.SwipeRoot = Ui("Swipe", window.transform).transform;
         tutorial.TapRoot = Ui("Tap", window.transform).transform;
         var fullscreen = Ui("Fullscreen", window.transform, false);
-        tutorial.FullscreenWindow = fullscreen;
+        tutorial.FullscreenWindow = modal = fullscreen;
         tutorial.SpeakerSides = new[] { Side("Left", fullscreen), Side("Right", fullscreen) };
         Btn("Close", fullscreen.transform, () => tutorial.HideTutorial(0));
         return tutorial;
@@ -193,9 +195,9 @@ public partial class Host
 
         face.SettingsWindow = Ui("Settings", windows.transform, false);
         var sound = Ui("Sound", face.SettingsWindow.transform);
-        face.SoundButtons = new Settings.SettingsButtonPreset { ActiveButton = Ui("On", sound.transform), InactiveButton = Ui("Off", sound.transform) };
+        face.SoundButtons = new Settings.SettingsButtonPreset { ActiveButton = Text("On", sound.transform, "sound on").gameObject, InactiveButton = Text("Off", sound.transform, "sound off").gameObject };
         var vibro = Btn("Vibro", face.SettingsWindow.transform, face.ChangeVibro);
-        face.VibroButtons = new Settings.SettingsButtonPreset { ActiveButton = Ui("On", vibro.transform), InactiveButton = Ui("Off", vibro.transform) };
+        face.VibroButtons = new Settings.SettingsButtonPreset { ActiveButton = Text("On", vibro.transform, "vibration on").gameObject, InactiveButton = Text("Off", vibro.transform, "vibration off").gameObject };
 
         face.BonusWindow = Ui("BonusWindow", windows.transform, false);
         Btn("Collect", face.BonusWindow.transform, face.CloseBonusWindow);
