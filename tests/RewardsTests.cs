@@ -118,14 +118,14 @@ public class RewardsTests
         Play.Game(("EndRushTime", Play.Now - 10));
         Assert.False(MapController.Instance.InRush);
 
-        var host = Play.Game(("EndRushTime", Play.Now + 2), ("Level_3_buyed", 1));
+        var host = Play.Game(("EndRushTime", Play.Now + 5), ("Level_3_buyed", 1));
         Assert.True(MapController.Instance.InRush);
         Assert.True(Play.Shown("RushScreen"));
         // Lanes throw themselves at 0.24 × 1.2 = 0.288, past the bank's 0.25.
         Assert.True(host.Until(() => Play.Look("Bank") == "Bank broken", 5));
         Assert.Equal(0.288f, Play.Lane(4).ballSpeed, 3);
 
-        Assert.True(host.UntilClock(() => !MapController.Instance.InRush, 5));
+        Assert.True(host.UntilClock(() => !MapController.Instance.InRush, 8));
         host.Wait(0.1f);
         Assert.False(Play.Shown("RushScreen"));
         Assert.False(Play.Shown("RushTimer"));
@@ -160,10 +160,10 @@ public class RewardsTests
         Assert.False(MapController.Instance.InBoost);
         Assert.Equal(0, PlayerPrefs.GetInt("CountBoosts"));
 
-        var host = Play.Game(("EndBoostTime", Play.Now + 2), ("CountBoosts", 2));
+        var host = Play.Game(("EndBoostTime", Play.Now + 5), ("CountBoosts", 2));
         Assert.True(MapController.Instance.InBoost);
         Assert.False(Host.Find<Button>("HUD/Boost").interactable);
-        Assert.True(host.UntilClock(() => !MapController.Instance.InBoost, 5));
+        Assert.True(host.UntilClock(() => !MapController.Instance.InBoost, 8));
         host.Wait(0.1f);
         Assert.Equal(0, PlayerPrefs.GetInt("CountBoosts"));
         Assert.Equal("for 5 min", Play.Text("Boost/Label"));

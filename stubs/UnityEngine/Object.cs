@@ -137,7 +137,7 @@ namespace UnityEngine
         internal Vector3 localEuler;
         Vector3 localPos, scale = Vector3.one;
 
-        public Transform parent { get => parentT; set => SetParent(value); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         internal Transform root => parentT == null ? this : parentT.root;

@@ -14,14 +14,14 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, mass = 1, gravityScale = 1;
+        public float angularVelocity;
         public RigidbodyConstraints2D constraints;
         Vector2 force;
         float torque;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            if (mode == ForceMode2D.Impulse) velocity += force;
             else this.force += force;
         }
 
@@ -31,11 +31,12 @@ namespace UnityEngine
             else this.torque += torque;
         }
 
-        float Inertia => mass * 0.1f;
+        // Mass 1; the rotational inertia of a small body.
+        const float Inertia = 0.1f;
 
         internal void Move(float dt)
         {
-            velocity += force / mass * dt + Vector2.down * 9.81f * gravityScale * dt;
+            velocity += (force + Vector2.down * 9.81f) * dt;
             angularVelocity += torque / Inertia * Mathf.Rad2Deg * dt;
             force = Vector2.zero;
             torque = 0;
@@ -49,7 +50,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        internal Vector2 Size = Vector2.one;
+        internal Vector2 Size = new Vector2(1, 1);
 
         internal Vector2 Min => (Vector2)transform.position - Size / 2;
         internal Vector2 Max => (Vector2)transform.position + Size / 2;
