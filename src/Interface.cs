@@ -254,7 +254,7 @@ public class Interface : MonoBehaviour
         long money = 0;
         // Boost doubles the per-line reward, so it is divided out here to keep offline income at
         // the base rate.
-        float multBoost = endBoostTime.Value - System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() > 0 || leftBoostTime.Value > 0 ? 2 : 1;
+        float multBoost = MapController.Instance.InBoost ? 2 : 1;
         for (int i = 0; i < MapController.Instance.AllLevels.Count; i++)
         {
             if (MapController.Instance.AllLevels[i].lineBuyed.Value)

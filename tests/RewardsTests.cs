@@ -62,6 +62,15 @@ public class RewardsTests
         Assert.Equal(0, PlayerPrefs.GetInt("LeftBoostTime"));
     }
 
+    // The same on the next start from the save, before the boost is back on.
+    [Fact]
+    public void BoostRunningAtQuitPaysTwiceOnTheNextStart()
+    {
+        long now = Play.Now;
+        Play.Game(("AFKStartTime", now - 600), ("ExitTime", now - 600), ("EndBoostTime", now + 120), ("LeftBoostTime", 720), ("CountBoosts", 1));
+        Assert.Equal("120", Play.Text("Offline/Coins"));
+    }
+
     [Fact]
     public void BonusRoundComesToOneOfTwoBoughtLanesAfterAMinute()
     {

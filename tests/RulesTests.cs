@@ -52,6 +52,7 @@ public class RulesTests
     {
         Assert.Equal(25f, xMathf.PercentFromNumber(1, 4));
         Assert.Equal(0.25f, xMathf.PercentFromNumber(1L, 4L, true));
+        Assert.Equal(8f, 2f.CycleSum(3));
         Assert.Equal("1,234,567", xShrink.Format(1234567L));
     }
 

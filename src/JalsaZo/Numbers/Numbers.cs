@@ -164,7 +164,7 @@ namespace JalsaZo.Numbers
         /// </summary>
         public static float CycleSum(this float Value, int Count)
         {
-            float Result = 0.0f;
+            float Result = 1.0f;
 
             for (int i = 0; i < Count; i++)
                 Result *= Value;
