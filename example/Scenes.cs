@@ -43,8 +43,8 @@ public partial class Host
         Make("AdsController").AddComponent<AdsController>();
         var map = Make("MapController").AddComponent<MapController>();
         BuildPrefabs(map);
-        var tutorial = BuildTutorial();
-        var face = BuildInterface(map, shaker);
+        BuildTutorial();
+        BuildInterface(shaker);
 
         var scroller = Make("LevelsScroller");
         scroller.AddComponent<ScrollRect>();
@@ -105,7 +105,7 @@ public partial class Host
         return (Text("Price", button.transform), Text("Level", button.transform));
     }
 
-    static TutorialController BuildTutorial()
+    static void BuildTutorial()
     {
         var tutorial = Make("TutorialController").AddComponent<TutorialController>();
         var window = Ui("Tutorial", null);
@@ -124,7 +124,6 @@ public partial class Host
         tutorial.FullscreenWindow = modal = fullscreen;
         tutorial.SpeakerSides = new[] { Side("Left", fullscreen), Side("Right", fullscreen) };
         Btn("Close", fullscreen.transform, () => tutorial.HideTutorial(0));
-        return tutorial;
     }
 
     static TutorialSidePreset Side(string name, GameObject parent)
@@ -134,7 +133,7 @@ public partial class Host
         return new TutorialSidePreset { Object = side, Monolog = monolog, Label = Text("Text", monolog.transform) };
     }
 
-    static Interface BuildInterface(MapController map, EZCameraShake.CameraShaker shaker)
+    static void BuildInterface(EZCameraShake.CameraShaker shaker)
     {
         var face = Make("Interface").AddComponent<Interface>();
         var hud = Ui("HUD", null);
@@ -202,7 +201,6 @@ public partial class Host
         face.BonusWindow = Ui("BonusWindow", windows.transform, false);
         Btn("Collect", face.BonusWindow.transform, face.CloseBonusWindow);
         AdButton("Ad", face.BonusWindow.transform, face.WatchAdForBonusCoins);
-        return face;
     }
 
     static void BuildPrefabs(MapController map)

@@ -85,7 +85,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        readonly string name;
+        protected readonly string name;
         public AndroidJavaObject(string className, params object[] args) { name = className; }
 
         public T Call<T>(string methodName, params object[] args) where T : AndroidJavaObject => (T)new AndroidJavaObject($"{name}.{methodName}({string.Join(", ", args)})");
@@ -94,8 +94,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        readonly string name;
-        public AndroidJavaClass(string className) : base(className) { name = className; }
+        public AndroidJavaClass(string className) : base(className) { }
         public T GetStatic<T>(string fieldName) where T : AndroidJavaObject => (T)new AndroidJavaObject($"{name}.{fieldName}");
     }
 
