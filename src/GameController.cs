@@ -62,7 +62,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public int BalanceMult => GetGlobalX(CurrentLevel.Value);
 
-    public long LastNeedProgress(int Mult = 13) => (long)(GetCustomNeedProgress(14, GetGlobalX(13)) * (1.9f * (CurrentLevel.Value - 13)));
+    public long LastNeedProgress(int Mult = 13) => (long)(GetCustomNeedProgress(14, GetGlobalX(13)) * Mathf.Pow(1.9f, CurrentLevel.Value - 13));
     #endregion
 
     #region Controllers

@@ -324,8 +324,9 @@ public class Interface : MonoBehaviour
 
     public void CloseOfflineIncome()
     {
-        // Adds whatever is pending; the amount is not cleared here.
+        // Adds whatever is pending and clears it, so a later ad callback cannot pay it again.
         GameController.Instance.Coins.Value = GameController.Instance.Coins.Value + offlineEarningCoins;
+        offlineEarningCoins = 0;
         UpdateGameInterface();
         OfflineEarning.gameObject.SetActive(value: false);
     }

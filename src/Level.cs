@@ -237,7 +237,7 @@ public class Level : MonoBehaviour
             float LastUpgradeParam = 1 * GetUpgradeParam(UpgradeType.Speed) * 0.1f;
             if (StartUpgradeParam != LastUpgradeParam)
             {
-                ballSpeed *= (1 + LastUpgradeParam);
+                ballSpeed *= (1 + LastUpgradeParam) / (1 + StartUpgradeParam);
                 StartUpgradeParam = LastUpgradeParam;
             }
 

@@ -101,7 +101,7 @@ public class TutorialController : MonoBehaviour
                 SpeakerSides[0].Monolog.SetActive(false);
                 SpeakerSides[1].Monolog.SetActive(false);
             }
-            else if (lastMonologID == MonologID)
+            else if (MonologID == -1 || lastMonologID == MonologID)
             {
                 TutorialWindow.Play("Idle");
                 StopCoroutine(tutorialCoroutine);

@@ -118,4 +118,15 @@ public class LevelTests
         Assert.Equal(45, Play.Coins);
         Assert.Equal(3, GameController.Instance.CurrentLevel.Value);
     }
+
+    // An interstitial within the chance is shown, and the caller goes on once it closes.
+    [Fact]
+    public void InterstitialWithinTheChanceRunsTheCallbackWhenClosed()
+    {
+        Play.Game();
+        bool closed = false;
+        string log = Play.Output(() => AdsController.Instance.TryShowInterstitial(100, () => closed = true));
+        Assert.Contains("[Appodeal] interstitial shown", log);
+        Assert.True(closed);
+    }
 }

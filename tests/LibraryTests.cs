@@ -97,7 +97,7 @@ public class LibraryTests
 
         target.transform.position = new Vector3(100, 0);
         indicator.UpdateIndicator();
-        Assert.Equal(new Vector2(1080 - 95, 960), (Vector2)icon.position);
+        Assert.Equal(new Vector2(1080 - 75, 960), (Vector2)icon.position);
         Assert.Same(offIcon, indicator.MyImage.sprite);
         Assert.Equal(-180, icon.eulerAngles.z, 3);
 
@@ -128,7 +128,7 @@ public class LibraryTests
 
         xVibration.VibroOn = true;
         string log = Play.Output(() => { xVibration.Vibrate(); xVibration.Vibrate(xVibration.VibroType.Medium); });
-        Assert.Contains("[android] com.unity3d.player.UnityPlayer.currentActivity.getSystemService(vibrator).vibrate()", log);
-        Assert.Contains(".vibrate(45)", log);
+        Assert.Contains("[phone] vibrate", log);
+        Assert.Contains("[android] com.unity3d.player.UnityPlayer.currentActivity.getSystemService(vibrator).vibrate(45)", log);
     }
 }

@@ -39,6 +39,13 @@ public class RewardsTests
         host.Wait(1);
         Assert.Equal(180, Play.Coins);
         Assert.False(Play.Shown("Windows/Offline"));
+
+        // Collected while the ad's reward waits its half second: the income is paid once.
+        host = Play.Game(("AFKStartTime", Play.Now - 600));
+        host.Tap("Offline/Ad");
+        host.Tap("Offline/Collect");
+        host.Wait(1);
+        Assert.Equal(60, Play.Coins);
     }
 
     // Away 10 minutes: lane 1's 6 a minute, and 6 more for each boosted minute (all 10 while the

@@ -92,6 +92,11 @@ public class ThrowTests
 
         log = Play.Output(() => { host.Swipe(2, 700); host.Wait(3); });
         Assert.Contains("[RateUs] Like this game?", log);
+        // Shown again while unanswered: only the latest prompt's handler waits for the answer.
+        host.Wait(1);
+        log = Play.Output(() => { host.Swipe(2, 700); host.Wait(3); });
+        Assert.Contains("[RateUs] Like this game?", log);
+        Assert.Single(AndroidRateUsPopUp.OnRateUs.GetInvocationList());
         AndroidRateUsPopUp.OnRateUs(RateUsMessageState.REMIND);
         Assert.Equal(-1, PlayerPrefs.GetInt("RateUsLevel"));
 

@@ -75,6 +75,31 @@ public class UiTests
         Assert.Equal(button.position - new Vector3(1, 0.2f), hand.position);
     }
 
+    // A new hint stops the running one, and hiding the hand with no ID stops whichever runs.
+    [Fact]
+    public void OnlyOneHandHintRunsAndHidingTheHandStopsIt()
+    {
+        var host = Play.Game(("Tutorial_3_Views", 0), ("Tutorial_4_Views", 0));
+        var tutorial = TutorialController.Instance;
+        var hand = tutorial.TapRoot;
+        var speed = Host.FindAll("Lane1/Speed").First().transform;
+        tutorial.ShowTutorial(speed, Vector3.zero, 3, TutorialHandType.Tap);
+        tutorial.ShowTutorial(Host.FindAll("Lane1/Reward").First().transform, Vector3.zero, 3, TutorialHandType.Tap);
+        tutorial.HideTutorial(TutorialType.Hand, 3);
+        var still = hand.position;
+        speed.position += Vector3.right;
+        host.Wait(0.1f);
+        Assert.Equal(still, hand.position);
+
+        tutorial.ShowTutorial(speed, Vector3.zero, 4, TutorialHandType.Tap);
+        host.Wait(0.1f);
+        Assert.Equal(speed.position, hand.position);
+        tutorial.HideTutorial((int)TutorialType.Hand);
+        speed.position += Vector3.right;
+        host.Wait(0.1f);
+        Assert.Equal(speed.position - Vector3.right, hand.position);
+    }
+
     [Fact]
     public void AdButtonsFollowVideoAvailability()
     {
@@ -98,6 +123,11 @@ public class UiTests
         host.Tap("LevelUp/Ad");
         host.Wait(2);
         Assert.Equal(15, Play.Coins);
+
+        // A reload leaves no button of the old scene listening.
+        host.Key(KeyCode.R);
+        host.Wait(0.1f);
+        Assert.Null(JalsaZo.Ads.xAds.RewardedVideoStatus.Loaded);
     }
 
     // The HUD leaves room for the notch, windows shrink on a tablet, and the camera shows 10 units across.

@@ -38,10 +38,14 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
+    // The stand-in is an Android phone.
+    public enum RuntimePlatform { Android }
+
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static string identifier => "com.example.bowling";
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int loadedLevel => Player.Scene;
         public static void LoadLevel(int index) => Player.PendingScene = index;

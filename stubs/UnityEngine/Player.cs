@@ -221,16 +221,22 @@ namespace UnityEngine
             if (obj) destroys.Add((obj, GameTime + t));
         }
 
+        // OnDestroy reaches each behaviour that woke up.
         static void DestroyNow(Object obj)
         {
             obj.destroyed = true;
             if (obj is Component c)
             {
                 c.go.components.Remove(c);
+                if (c is MonoBehaviour b && b.awoken) Invoke(b, "OnDestroy", new object[0]);
                 return;
             }
             var go = (GameObject)obj;
-            foreach (var comp in go.components) comp.destroyed = true;
+            foreach (var comp in go.components)
+            {
+                comp.destroyed = true;
+                if (comp is MonoBehaviour b && b.awoken) Invoke(b, "OnDestroy", new object[0]);
+            }
             foreach (var child in go.transform.children.ToArray()) DestroyNow(child.go);
             go.transform.parentT?.children.Remove(go.transform);
             Objects.Remove(go);

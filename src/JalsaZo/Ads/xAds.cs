@@ -24,6 +24,7 @@ namespace JalsaZo.Ads
         public class xAdsButton : MonoBehaviour
         {
             Button myButton;
+            UnityAction onLoaded, onOpened;
 
             void Awake()
             {
@@ -34,18 +35,23 @@ namespace JalsaZo.Ads
             {
                 // CanWatch is read once here. Later changes arrive only through Loaded and Opened.
                 myButton.interactable = xAds.RewardedVideoStatus.CanWatch;
-                // Each started button adds handlers to the static delegates, and nothing here
-                // removes them.
-                xAds.RewardedVideoStatus.Loaded += () =>
+                // Each started button adds handlers to the static delegates; OnDestroy removes them.
+                xAds.RewardedVideoStatus.Loaded += onLoaded = () =>
                 {
                     myButton.interactable = true;
                 };
                
-                xAds.RewardedVideoStatus.Opened += () =>
+                xAds.RewardedVideoStatus.Opened += onOpened = () =>
                 {
                     myButton.interactable = false;
                 };
                 
+            }
+
+            void OnDestroy()
+            {
+                xAds.RewardedVideoStatus.Loaded -= onLoaded;
+                xAds.RewardedVideoStatus.Opened -= onOpened;
             }
         }
     }

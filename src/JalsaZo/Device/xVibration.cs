@@ -14,11 +14,11 @@ namespace JalsaZo.Device
 
         /// <summary>
         /// These run on the first use of the class and look up the Android vibrator service through
-        /// JNI.
+        /// JNI; on other platforms they stay null.
         /// </summary>
-        public static AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        public static AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        public static AndroidJavaObject vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+        public static AndroidJavaClass unityPlayer = isAndroid() ? new AndroidJavaClass("com.unity3d.player.UnityPlayer") : null;
+        public static AndroidJavaObject currentActivity = unityPlayer?.GetStatic<AndroidJavaObject>("currentActivity");
+        public static AndroidJavaObject vibrator = currentActivity?.Call<AndroidJavaObject>("getSystemService", "vibrator");
 
         /// <summary> 
         /// Call vibrator.
@@ -29,9 +29,8 @@ namespace JalsaZo.Device
             if (!VibroOn)
                 return;
 
-            // isAndroid always returns true here.
             if (isAndroid())
-                vibrator.Call("vibrate");
+                UnityEngine.Handheld.Vibrate();
             else
                 UnityEngine.Handheld.Vibrate();
         }
@@ -123,7 +122,7 @@ namespace JalsaZo.Device
 
         private static bool isAndroid()
         {
-            return true;
+            return Application.platform == RuntimePlatform.Android;
         }
     }
 }

@@ -77,12 +77,12 @@ namespace JalsaZo.Interface
                 }
 
                 Position = Camera.main.ViewportToScreenPoint(Position);
-                // Both edges use offsetMin plus the 75 px buffer. With zero offsets on a 1080 px
-                // wide screen, x stays within 75..1005.
+                // The low edges use offsetMin and the high edges offsetMax, each with the 75 px
+                // buffer. With zero offsets on a 1080 px wide screen, x stays within 75..1005.
                 var MinX = screenOffsetsY.x + edgeBuffer;
                 var MinY = screenOffsetsY.y + edgeBuffer;
-                Position.x = Mathf.Clamp(Position.x, MinX, Screen.width - MinX);
-                Position.y = Mathf.Clamp(Position.y, MinY, Screen.height - MinY);
+                Position.x = Mathf.Clamp(Position.x, MinX, Screen.width + screenOffsetsX.x - edgeBuffer);
+                Position.y = Mathf.Clamp(Position.y, MinY, Screen.height + screenOffsetsX.y - edgeBuffer);
 
                 MyRectTransform.transform.position = Position;
                 if (iOutOfScreen)

@@ -14,9 +14,8 @@ namespace JalsaZo.RateUs
             if (Callback == null)
                 Callback = RateUsCallback;
 
-            // Each call adds another handler to the static event, so showing the prompt twice runs
-            // the callback twice per choice.
-            AndroidRateUsPopUp.OnRateUs += Callback;
+            // Replaces the handler of an earlier prompt, so each choice runs only the latest callback.
+            AndroidRateUsPopUp.OnRateUs = Callback;
 
             NativeRateUS RateUSController = new NativeRateUS("Like this game?", "Please rate to support future updates!");
             RateUSController.SetAppLink("market://details?id=" + Application.identifier);
