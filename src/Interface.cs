@@ -8,7 +8,6 @@ using EZCameraShake;
 using static Storage.Enums;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 using GameAnalyticsSDK;
@@ -80,7 +79,7 @@ public class Interface : MonoBehaviour
         endBoostTime = new slong("EndBoostTime", 0L);
         leftBoostTime = new sint("LeftBoostTime", 0);
         exitTime = new slong("ExitTime", 0L);
-        Settings.Lauch(SoundButtons, VibroButtons, new UnityAction(OnSettingsChange));
+        Settings.Lauch(SoundButtons, VibroButtons, OnSettingsChange);
     }
 
     private void Start()
@@ -132,11 +131,11 @@ public class Interface : MonoBehaviour
     public void ShowFlyLabel(Vector2 Point, long Money)
     {
         // Labels are only spawned for points within the screen's vertical range.
-        if (Point.y >= 0f && Point.y <= (float)Screen.height)
+        if (Point.y >= 0f && Point.y <= Screen.height)
         {
-            GameObject gameObject = Instantiate(FlyLabelPrefab, FlyLabelRoot);
-            gameObject.transform.position = Point;
-            gameObject.SendMessage("Launch", Money);
+            GameObject MyFlyLabel = Instantiate(FlyLabelPrefab, FlyLabelRoot);
+            MyFlyLabel.transform.position = Point;
+            MyFlyLabel.SendMessage("Launch", Money);
         }
     }
     #endregion
@@ -154,8 +153,8 @@ public class Interface : MonoBehaviour
     public void UpdateGameInterface()
     {
         Debug.Log(GameController.Instance.NeedProgress(-1));
-        GameRoundedCoins.text = $"{xShrink.Shrink(GameController.Instance.Coins.Value)}";
-        GameClearCoins.text = $"{xShrink.Format(GameController.Instance.Coins.Value)}";
+        GameRoundedCoins.text = xShrink.Shrink(GameController.Instance.Coins.Value);
+        GameClearCoins.text = xShrink.Format(GameController.Instance.Coins.Value);
         GameLevelProgress.fillAmount = xMathf.PercentFromNumber(GameController.Instance.CurrentProgress.Value, GameController.Instance.NeedProgress(-1), true);
         // Level-up is only enabled when the bar is exactly full; ShowLevelUp and the reward
         // coroutine check the same condition.
@@ -176,7 +175,7 @@ public class Interface : MonoBehaviour
         if (GameLevelProgress.fillAmount == 1f)
         {
             TutorialController.Instance.HideTutorial(TutorialType.Hand, 2);
-            int value = GameController.Instance.CurrentLevel.Value + 1;
+            int ShownLevel = GameController.Instance.CurrentLevel.Value + 1;
             // Below level 14 the bonus is (level+1)^(BalanceMult-1)*5, e.g. level 2 with
             // BalanceMult 3 gives 3^2*5 = 45. The Pow result is truncated before multiplying.
             if (GameController.Instance.CurrentLevel.Value < 14)
@@ -187,7 +186,7 @@ public class Interface : MonoBehaviour
             {
                 // From level 14 the bonus is a share of the previous level's required progress:
                 // half, or a third once the shown level exceeds 25.
-                levelUpBonus = (long)(GameController.Instance.NeedProgress(GameController.Instance.CurrentLevel.Value - 1) / (value > 25 ? 3f : 2f));
+                levelUpBonus = (long)(GameController.Instance.NeedProgress(GameController.Instance.CurrentLevel.Value - 1) / (ShownLevel > 25 ? 3f : 2f));
             }
             LevelUpBonusLabel.text = xShrink.Shrink(levelUpBonus);
             LevelUpWindow.gameObject.SetActive(true);        
@@ -195,7 +194,7 @@ public class Interface : MonoBehaviour
     }
     public void WatchAdForLevelUp()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_WatchAdForLevelUp));
+        AdsController.Instance.ShowRewardedVideo(Callback_WatchAdForLevelUp);
     }
     private void Callback_WatchAdForLevelUp()
     {
@@ -240,7 +239,7 @@ public class Interface : MonoBehaviour
         // callback.
         if (GameController.Instance.CurrentLevel.Value >=4 && xRandom.Chance(30f))
         {
-            AdsController.Instance.ShowInterstitial(new UnityAction(GetLevelUpReward));
+            AdsController.Instance.ShowInterstitial(GetLevelUpReward);
         }
         else
         {
@@ -302,11 +301,11 @@ public class Interface : MonoBehaviour
             return;
         }
         OfflineEarningLabel.text = xShrink.Shrink(offlineEarningCoins);
-        OfflineEarning.gameObject.SetActive(value: true);
+        OfflineEarning.gameObject.SetActive(true);
     }
     public void WatchAdForOfflineIncome()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_WatchAdForOfflineIncome));
+        AdsController.Instance.ShowRewardedVideo(Callback_WatchAdForOfflineIncome);
     }
     private void Callback_WatchAdForOfflineIncome()
     {
@@ -317,7 +316,7 @@ public class Interface : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         // Triples the pending amount before CloseOfflineIncome adds it.
-        offlineEarningCoins = (long)(offlineEarningCoins * 3);
+        offlineEarningCoins *= 3;
         CloseOfflineIncome();
         GameAnalytics.NewDesignEvent("AdX3:OfflineIncome");
     }
@@ -328,7 +327,7 @@ public class Interface : MonoBehaviour
         GameController.Instance.Coins.Value = GameController.Instance.Coins.Value + offlineEarningCoins;
         offlineEarningCoins = 0;
         UpdateGameInterface();
-        OfflineEarning.gameObject.SetActive(value: false);
+        OfflineEarning.gameObject.SetActive(false);
     }
     #endregion
     #region Settings
@@ -352,7 +351,7 @@ public class Interface : MonoBehaviour
     }
     public void PickBonusCup()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_PickBonusCup));
+        AdsController.Instance.ShowRewardedVideo(Callback_PickBonusCup);
     }
 
     private void Callback_PickBonusCup()
@@ -363,8 +362,8 @@ public class Interface : MonoBehaviour
     private IEnumerator Coroutine_CallbackPickBonusCup()
     {
         yield return new WaitForSeconds(0.5f);
-        BonusWindow.SetActive(value: true);
-        BonusButton.SetActive(value: false);
+        BonusWindow.SetActive(true);
+        BonusButton.SetActive(false);
     }
 
     public void CloseBonusWindow()
@@ -372,12 +371,12 @@ public class Interface : MonoBehaviour
         GameController.Instance.Coins.Value = GameController.Instance.Coins.Value + bonusCoins;
         Interface.Instance.UpdateGameInterface();
         bonusCoins = 0L;
-        BonusWindow.SetActive(value: false);
+        BonusWindow.SetActive(false);
     }
 
     public void WatchAdForBonusCoins()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_WatchAdForBonusCoins));
+        AdsController.Instance.ShowRewardedVideo(Callback_WatchAdForBonusCoins);
     }
 
     private void Callback_WatchAdForBonusCoins()
@@ -400,17 +399,17 @@ public class Interface : MonoBehaviour
         {
             // Bonus cup uses the same curve as the level-up bonus, but with a factor of 3 instead
             // of 5.
-            bonusCoins = (long)Mathf.Pow((GameController.Instance.CurrentLevel.Value + 1), GameController.Instance.BalanceMult - 1) * 3L;
+            bonusCoins = (long)Mathf.Pow(GameController.Instance.CurrentLevel.Value + 1, GameController.Instance.BalanceMult - 1) * 3L;
         }
         else
         {
             // From level 14 it is 70% of the previous level's required progress, split by 2, or by
             // 3 above shown level 25.
-            bonusCoins = (long)((float)GameController.Instance.NeedProgress(GameController.Instance.CurrentLevel.Value - 1) * 0.7f / ((GameController.Instance.CurrentLevel.Value + 1 > 25) ? 3 : 2));
+            bonusCoins = (long)(GameController.Instance.NeedProgress(GameController.Instance.CurrentLevel.Value - 1) * 0.7f / ((GameController.Instance.CurrentLevel.Value + 1 > 25) ? 3 : 2));
         }
         // Moved to last sibling so it draws above the other UI.
         BonusButton.transform.SetAsLastSibling();
-        BonusButton.SetActive(value: true);
+        BonusButton.SetActive(true);
         BonusValue.text = xShrink.Shrink(bonusCoins);
         // 41 steps of 0.2 s keep the button up for about 8 seconds while the timer drains.
         for (float i = 0f; i <= 1f; i += 0.025f)
@@ -418,7 +417,7 @@ public class Interface : MonoBehaviour
             BonusTimer.fillAmount = 1f - i;
             yield return new WaitForSeconds(0.2f);
         }
-        BonusButton.SetActive(value: false);
+        BonusButton.SetActive(false);
     }
     #endregion
     #region Rush
@@ -428,7 +427,7 @@ public class Interface : MonoBehaviour
     }
     public void PickRushBarrel()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_PickRushBarrel));
+        AdsController.Instance.ShowRewardedVideo(Callback_PickRushBarrel);
     }
 
     private void Callback_PickRushBarrel()
@@ -441,7 +440,7 @@ public class Interface : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         // A rush lasts 30 seconds. The end time is persisted so Start can resume it.
         endRushTime.Value = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30L;
-        RushButton.SetActive(value: false);
+        RushButton.SetActive(false);
         MapController.Instance.InRush = true;
         for (int i = 0; i < MapController.Instance.AllLevels.Count; i++)
         {
@@ -455,13 +454,13 @@ public class Interface : MonoBehaviour
     {
         GameAnalytics.NewDesignEvent("PickedUpBonus:RushBarrel");
         RushButton.transform.SetAsLastSibling();
-        RushButton.SetActive(value: true);
+        RushButton.SetActive(true);
         for (float i = 0f; i <= 1f; i += 0.025f)
         {
             RushTimer.fillAmount = 1f - i;
             yield return new WaitForSeconds(0.2f);
         }
-        RushButton.SetActive(value: false);
+        RushButton.SetActive(false);
     }
     public void StartRushMode()
     {
@@ -511,7 +510,7 @@ public class Interface : MonoBehaviour
     #region Boost
     public void WatchAdForBoost()
     {
-        AdsController.Instance.ShowRewardedVideo(new UnityAction(Callback_WatchAdForBoost));
+        AdsController.Instance.ShowRewardedVideo(Callback_WatchAdForBoost);
     }
 
     private void Callback_WatchAdForBoost()
@@ -553,7 +552,7 @@ public class Interface : MonoBehaviour
             yield return new WaitForSeconds(1);
         }
         // Reset for the next boost: button label, button state and boost count.
-        BoostTimeLabel.text = $"for 5 min";
+        BoostTimeLabel.text = "for 5 min";
         BoostTimer.transform.parent.gameObject.SetActive(false);
         BoostButton.interactable = true;
         MapController.Instance.InBoost = false;
