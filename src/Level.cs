@@ -1,6 +1,7 @@
 using JalsaZo.Numbers;
 using JalsaZo.RateUs;
 using JalsaZo.Saves.Variables;
+using static Storage.Constants;
 using static Storage.Enums;
 using System.Collections;
 using UnityEngine;
@@ -74,17 +75,17 @@ public class Level : MonoBehaviour
     {
         get
         {
-            int num = 5 * MyLevel - 1;
-            long num2 = 0;
-            if (num >= 9)
+            int NeedLevel = 5 * MyLevel - 1;
+            long Cost = 0;
+            if (NeedLevel >= 9)
             {
-                num2 = (long)(GameController.Instance.NeedProgress(num - 1) * 1.5f);
+                Cost = (long)(GameController.Instance.NeedProgress(NeedLevel - 1) * 1.5f);
             }
             else
             {
-                num2 = (long)Mathf.Pow(num, GameController.Instance.GetGlobalX(num - 2) - 1) * 5;
+                Cost = (long)Mathf.Pow(NeedLevel, GameController.Instance.GetGlobalX(NeedLevel - 2) - 1) * 5;
             }
-            return (long)(num2 * 1.5f);
+            return (long)(Cost * 1.5f);
         }
     }
     long bonusCupReward
@@ -224,8 +225,8 @@ public class Level : MonoBehaviour
             TutorialController.Instance.HideTutorial(TutorialType.Hand);
         }
 
-        float StartUpgradeParam = (1 * GetUpgradeParam(UpgradeType.Speed) * 0.1f);
-        ballSpeed = (Mathf.Clamp(Force, 0, MapController.Instance.InRush ? 0.24f : 0.225f));
+        float StartUpgradeParam = GetUpgradeParam(UpgradeType.Speed) * 0.1f;
+        ballSpeed = Mathf.Clamp(Force, 0, MapController.Instance.InRush ? 0.24f : MaxThrowForce);
 
         ballSpeed *= (1 + StartUpgradeParam);
 
@@ -234,7 +235,7 @@ public class Level : MonoBehaviour
         Ball OldBall = MyBall;
         while (MyBall == OldBall)
         {
-            float LastUpgradeParam = 1 * GetUpgradeParam(UpgradeType.Speed) * 0.1f;
+            float LastUpgradeParam = GetUpgradeParam(UpgradeType.Speed) * 0.1f;
             if (StartUpgradeParam != LastUpgradeParam)
             {
                 ballSpeed *= (1 + LastUpgradeParam) / (1 + StartUpgradeParam);
