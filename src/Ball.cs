@@ -30,7 +30,7 @@ public class Ball : MonoBehaviour
     private void FixedUpdate()
     {
         // Removed after it leaves the right edge of the screen.
-        if (myState == BallState.Throwed && xScreen.OutOfScreen(this.gameObject, new Vector2(1, 0), xScreen.OutOfScreenType.AxisX, xScreen.ScreenSide.RightOrBottom, false))
+        if (myState == BallState.Throwed && xScreen.OutOfScreen(this.gameObject, Vector2.right, xScreen.OutOfScreenType.AxisX, xScreen.ScreenSide.RightOrBottom, false))
             Dead();
     }
     #endregion

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Lets a swipe that begins in a lane's throw zone throw a ball; other drags scroll the list.
 /// </summary>
-public class LevelsScroller : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, IDragHandler, IEndDragHandler
+public class LevelsScroller : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     private ScrollRect myScroll;
     private Vector2 startTapPosition;
