@@ -29,10 +29,7 @@ namespace JalsaZo.Device
             if (!VibroOn)
                 return;
 
-            if (isAndroid())
-                UnityEngine.Handheld.Vibrate();
-            else
-                UnityEngine.Handheld.Vibrate();
+            UnityEngine.Handheld.Vibrate();
         }
 
         /// <summary> 
